@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+
+namespace WELTERIX.FastDup
+{
+    /// <summary>
+    /// Логика взаимодействия для ImageButton.xaml
+    /// </summary>
+    public partial class ImageButton : UserControl
+    {
+        public ImageButton()
+        {
+            // The XAML declares no content, so this loads an empty control.
+            InitializeComponent();
+        }
+    }
+}

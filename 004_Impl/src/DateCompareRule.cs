@@ -1,0 +1,93 @@
+using WELTERIX.FastDup.Impl.Compare;
+using WELTERIX.FastDup.Impl.CompareRules;
+using WELTERIX.FastDup.Impl.FileSystem;
+using WELTERIX.FastDup.Interfaces.CompareRules;
+
+/////////////////////////////////////////////////////////////////////////
+
+sealed class DateCompareRule : EFCompareRule, IEFCompareRuleDates
+{
+    private bool _modDate;
+    private bool _createDate;
+
+    /////////////////////////////////////////////////////////////////////////
+
+    public DateCompareRule() : base(EFCompareRuleType.Date, 5)
+    {
+        // Only the modification date is matched by default.
+        ModDate = true;
+        CreateDate = false;
+    }
+
+    /////////////////////////////////////////////////////////////////////////
+
+    public bool ModDate
+    {
+        get { return _modDate; }
+        set { _modDate = value; }
+    }
+
+    public bool CreateDate
+    {
+        get { return _createDate; }
+        set { _createDate = value; }
+    }
+
+    /// <summary>
+    /// Seconds are taken from whole ticks here, while Compare divides the tick difference. Example:
+    /// 1.9 s and 2.1 s fall into different seconds but compare equal, because their difference is
+    /// 0.2 s.
+    /// </summary>
+    public override int CalculateHash(EFFileInfo obj)
+    {
+        if (this.ModDate && this.CreateDate)
+        {
+            // both 2 dates
+            return ((obj.ModDate.Ticks / 10000000L) ^ (obj.CreateDate.Ticks / 10000000L)).GetHashCode();
+        }
+        if (this.CreateDate)
+        {
+            // only create
+            return (obj.CreateDate.Ticks / 10000000L).GetHashCode();
+        }
+        if (this.ModDate)
+        {
+            // only mod
+            return (obj.ModDate.Ticks / 10000000L).GetHashCode();
+        }
+        return 0;
+    }
+
+    public override int Compare(EFFileInfo obj1, EFFileInfo obj2)
+    {
+        // The creation date is checked before the modification date when both are on. This only
+        // sets the sort order and does not change which files compare equal.
+        if (this.CreateDate)
+        {
+            long tmp = (obj1.CreateDate.Ticks - obj2.CreateDate.Ticks) / 10000000L;
+            if (tmp < 0)
+            {
+                return -1;
+            }
+            if (tmp > 0)
+            {
+                return 1;
+            }
+        }
+        if (this.ModDate)
+        {
+            long tmp = (obj1.ModDate.Ticks - obj2.ModDate.Ticks) / 10000000L;
+            if (tmp < 0)
+            {
+                return -1;
+            }
+            if (tmp > 0)
+            {
+                return 1;
+            }
+        }
+        return 0;
+    }
+
+    /////////////////////////////////////////////////////////////////////////
+}

@@ -1,0 +1,20 @@
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace WELTERIX.FastDup.VM
+{
+	/// <summary>
+	/// Base for view models that raise change notifications by property name; nothing is raised
+	/// while no handler is attached.
+	/// </summary>
+	public class BaseVM : INotifyPropertyChanged
+	{
+		public event PropertyChangedEventHandler PropertyChanged;
+
+		protected virtual void OnPropertyChanged(string propertyName)
+		{
+			if (PropertyChanged != null)
+				PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using WELTERIX.FastDup.Interfaces.CompareRules;
+using Microsoft.Practices.Prism;
+using Microsoft.Practices.ServiceLocation;
+
+namespace WELTERIX.FastDup.VM.CompareRules
+{
+	/// <summary>
+	/// Adds nothing to the base; its only state is IsActive.
+	/// </summary>
+	public class CompareRuleHashVM : CompareRuleBaseVM
+	{
+	}
+}
