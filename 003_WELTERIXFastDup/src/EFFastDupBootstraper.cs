@@ -3,8 +3,8 @@ using System.Windows;
 using Microsoft.Practices.Prism.Modularity;
 using WELTERIX.FastDup.Impl;
 using WELTERIX.Common.Servicies;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using CommonServiceLocator;
+using Unity;
 using WELTERIX.Common.Servicies.Interface.ObjectStorage;
 using WELTERIX.Common.Servicies.ObjectServiceLocator;
 using WELTERIX.Common.Servicies.WindowService;
@@ -39,8 +39,8 @@ namespace WELTERIX.FastDup
             Container.RegisterInstance((IWindowService)new WindowService());
 
             // Each dialog is registered under its WindowType name as a string. Callers must
-            // resolve with the same string, as MoveVM does for AddFolderDialog.
-            Container.RegisterType<IDialogWindow, AddFolderDialog>($"{WindowType.AddFolderDialog}");
+            // resolve with the same string, as MoveVM does for FolderDialog.
+            Container.RegisterType<IDialogWindow, AddFolderDialog>($"{WindowType.FolderDialog}");
             Container.RegisterType<IDialogWindow, FileGroupDialog>($"{WindowType.FileGroupDialog}");
             Container.RegisterType<IDialogWindow, FileGroupEditDialog>($"{WindowType.FileGroupEditDialog}");
             Container.RegisterType<IDialogWindow, ConfirmCancelAndQuit>($"{WindowType.ConfirmCancelAndQuit}");

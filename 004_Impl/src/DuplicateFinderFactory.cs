@@ -1,6 +1,6 @@
 using WELTERIX.FastDup.Impl;
 using WELTERIX.FastDup.Interfaces;
-using Microsoft.Practices.Unity;
+using Unity;
 
 /////////////////////////////////////////////////////////////////////////
 

@@ -5,6 +5,7 @@ using WELTERIX.FastDup.Impl.CompareRules;
 using WELTERIX.FastDup.Impl.Extensions;
 using WELTERIX.FastDup.Impl.FileSystem;
 using WELTERIX.FastDup.Interfaces;
+using WELTERIX.FastDup.Interfaces.CompareRules;
 
 /////////////////////////////////////////////////////////////////////////
 
@@ -59,8 +60,8 @@ sealed class DuplicateSearch
         EFCompareRule depend;
 
         // Adds every missing prerequisite rule until each rule's DependsOn type is present. A rule
-        // that depends on its own type is skipped, which stops the loop.
-        while ((depend = dependList.FirstOrDefault(r => r.RuleType != r.DependsOn && !dependList.Any(d => d.RuleType == r.DependsOn))) != null)
+        // with no prerequisite (None), or that depends on its own type, adds none.
+        while ((depend = dependList.FirstOrDefault(r => r.DependsOn != EFCompareRuleType.None && r.Type != r.DependsOn && !dependList.Any(d => d.Type == r.DependsOn))) != null)
         {
             dependList.Add(EFCompareRule.CreateByType(depend.DependsOn));
         }
@@ -143,7 +144,7 @@ sealed class RuleChain
 
     public void NotifyProgressListener(IEFDupProgressListener listener)
     {
-        _compareRuleList.ForEach(r => r.ProgressListener = listener);
+        _compareRuleList.ForEach(r => r.Listener = listener);
     }
 
     /////////////////////////////////////////////////////////////////////////

@@ -48,17 +48,17 @@ sealed class MusicCompareRule : EFCompareRule, IEFCompareRuleMusic
 
         if (SameTitle)
         {
-            hash = obj.TitleUpper.GetHashCode();
+            hash = (obj.TitleUpper ?? string.Empty).GetHashCode();
         }
 
         if (SameAlbum)
         {
-            hash ^= obj.AlbumUpper.GetHashCode();
+            hash ^= (obj.AlbumUpper ?? string.Empty).GetHashCode();
         }
         
         if (SameArtist)
         {
-            hash ^= obj.ArtistUpper.GetHashCode();
+            hash ^= (obj.ArtistUpper ?? string.Empty).GetHashCode();
         }
 
         return hash;

@@ -4,7 +4,7 @@ using WELTERIX.FastDup.Interfaces.Extensions;
 using WELTERIX.FastDup.VM.Windows;
 using Microsoft.Practices.ObjectBuilder2;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Microsoft.Practices.Unity;
+using Unity;
 using WELTERIX.FastDup.Interfaces.CompareRules;
 using WELTERIX.FastDup.Interfaces.FileFilters;
 using WELTERIX.FastDup.Interfaces.FolderFilters;

@@ -12,13 +12,12 @@ using WELTERIX.Common.Servicies.Interface.ObjectStorage;
 using WELTERIX.Common.Servicies.Interface.WindowService;
 using WELTERIX.Common.Utils.Format;
 using WELTERIX.Common.Win32;
-using WELTERIX.FastDup.Base;
 using WELTERIX.FastDup.Interfaces;
 using WELTERIX.FastDup.Interfaces.FileSystem;
 using WELTERIX.FastDup.VM.Windows;
 using Microsoft.Practices.ObjectBuilder2;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.VisualBasic.FileIO;
 
 namespace WELTERIX.FastDup.VM {
@@ -457,7 +456,7 @@ namespace WELTERIX.FastDup.VM {
             var renameDialog = _unity.Resolve<IDialogWindow>(WindowType.RenameDialog.ToString());
             var wm = _unity.Resolve<IWindowService>();
             var os = _unity.Resolve<IObjectStorageService>();
-            wm.ShowDialog(renameDialog, null, os.GetInstance<IWindow>(WindowType.MainWindow.ToString()));
+            wm.ShowDialog<object>(renameDialog, null, os.GetInstance<IWindow>(WindowType.MainWindow.ToString()));
             if (renameDialog.DialogResult ?? false)
             {
                 var replaceList = (string[])renameDialog.Result;
@@ -487,7 +486,7 @@ namespace WELTERIX.FastDup.VM {
             var renameMoveDialog = _unity.Resolve<IDialogWindow>(WindowType.RenameMoveDialog.ToString());
             var wm = _unity.Resolve<IWindowService>();
             var os = _unity.Resolve<IObjectStorageService>();
-            wm.ShowDialog(renameMoveDialog, null, os.GetInstance<IWindow>(WindowType.MainWindow.ToString()));
+            wm.ShowDialog<object>(renameMoveDialog, null, os.GetInstance<IWindow>(WindowType.MainWindow.ToString()));
             if (renameMoveDialog.DialogResult ?? false)
             {
                 var replaceList = (string[])renameMoveDialog.Result;
@@ -513,7 +512,7 @@ namespace WELTERIX.FastDup.VM {
             var moveDialog = _unity.Resolve<IDialogWindow>(WindowType.MoveDialog.ToString());
             var wm = _unity.Resolve<IWindowService>();
             var os = _unity.Resolve<IObjectStorageService>();
-            wm.ShowDialog(moveDialog, null, os.GetInstance<IWindow>(WindowType.MainWindow.ToString()));
+            wm.ShowDialog<object>(moveDialog, null, os.GetInstance<IWindow>(WindowType.MainWindow.ToString()));
             if (moveDialog.DialogResult ?? false)
             {
                 var replaceString = (string)moveDialog.Result;
@@ -539,7 +538,7 @@ namespace WELTERIX.FastDup.VM {
             var confirmDialog = _unity.Resolve<IDialogWindow>(WindowType.ConfirmDelete.ToString());
             var wm = _unity.Resolve<IWindowService>();
             var os = _unity.Resolve<IObjectStorageService>();
-            wm.ShowDialog(confirmDialog, null, os.GetInstance<IWindow>(WindowType.MainWindow.ToString()));
+            wm.ShowDialog<object>(confirmDialog, null, os.GetInstance<IWindow>(WindowType.MainWindow.ToString()));
             if (confirmDialog.DialogResult ?? false)
             {
                 foreach (var x in DupFiles

@@ -30,7 +30,7 @@ namespace WELTERIX.Common.Servicies.WindowService
             view.ShowDialog();
         }
 
-        public void ShowDialog<TViewModel>(IDialogWindow view, TViewModel viewModel, IWindow owner = null)
+        public void ShowDialog<TViewModel>(IDialogWindow view, TViewModel viewModel = default(TViewModel), IWindow owner = null)
         {
             // Without callbacks, only the DataContext and owner are set.
             this.ShowDialog(view, viewModel, null, null, owner);

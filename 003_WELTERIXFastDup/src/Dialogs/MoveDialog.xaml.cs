@@ -5,7 +5,7 @@ using System.Windows;
 using WELTERIX.FastDup.VM;
 
 using Microsoft.Practices.Prism.Unity;
-using Microsoft.Practices.Unity;
+using Unity;
 using WELTERIX.Common.Servicies;
 
 namespace WELTERIX.FastDup.Dialogs

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 
 using WELTERIX.FastDup.VM;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace WELTERIX.FastDup.Dialogs
 {

@@ -9,7 +9,7 @@ using WELTERIX.FastDup.Interfaces;
 using WELTERIX.FastDup.VM.Progress;
 using WELTERIX.FastDup.VM.Windows;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace WELTERIX.FastDup.VM
 {
@@ -80,6 +80,7 @@ namespace WELTERIX.FastDup.VM
 			_unity = container;
 			_lock = new object();
 			_appSettings = new ApplicationSettings(this);
+			_appSettings.Settings.AddAll(this);
 			_appSettings.Load();
 			_profileVM = new ProfileVM(_unity);
 			_progressVM = new ProgressVM();
@@ -173,10 +174,10 @@ namespace WELTERIX.FastDup.VM
 			{
 				return true;
 			}
-			var dialog = _unity.Resolve<IDialogWindow>(WindowType.AskQuitWindow.ToString());
+			var dialog = _unity.Resolve<IDialogWindow>(WindowType.ConfirmCancelAndQuit.ToString());
 			var ws = _unity.Resolve<IWindowService>();
 			var os = _unity.Resolve<IObjectStorageService>();
-			ws.ShowDialog<object>(dialog, null, os.GetInstance<IWindow>(WindowType.MainWidow.ToString()));
+			ws.ShowDialog<object>(dialog, null, os.GetInstance<IWindow>(WindowType.MainWindow.ToString()));
 			// ReSharper disable once PossibleInvalidOperationException
 			if (dialog.DialogResult == true)
 			{
@@ -223,7 +224,7 @@ namespace WELTERIX.FastDup.VM
 			//UI может послать несколько запросов отмена
 			if (_cancellationTokenSource != null && !_cancellationTokenSource.IsCancellationRequested)
 			{
-				ProgressVM.SetStep(ProgressVM.Step.SearchCancelled);
+				ProgressVM.SetStep(ProgressVM.Step.Canceling);
 				_cancellationTokenSource.Cancel(false);
 			}
 		}
@@ -245,7 +246,7 @@ namespace WELTERIX.FastDup.VM
 				if (_quitOnComplete)
 				{
 					var os = _unity.Resolve<IObjectStorageService>();
-					var window = os.GetInstance<Window>(WindowType.MainWidow.ToString());
+					var window = os.GetInstance<Window>(WindowType.MainWindow.ToString());
 					// Queued with BeginInvoke so the close runs after this method returns and the
 					// lock is released.
 					Dispatcher.CurrentDispatcher.BeginInvoke((Action)(window.Close));
@@ -263,18 +264,18 @@ namespace WELTERIX.FastDup.VM
 		#region ShowAbout
 		private void ShowLicense()
 		{
-			var window = _unity.Resolve<IDialogWindow>(WindowType.LicenseViewerWindow.ToString());
+			var window = _unity.Resolve<IDialogWindow>(WindowType.LicenseDialog.ToString());
 			var ws = _unity.Resolve<IWindowService>();
 			var os = _unity.Resolve<IObjectStorageService>();
-			ws.ShowDialog<object>(window, null, os.GetInstance<IWindow>(WindowType.MainWidow.ToString()));
+			ws.ShowDialog<object>(window, null, os.GetInstance<IWindow>(WindowType.MainWindow.ToString()));
 		}
 
 		private void ShowAbout()
 		{
-			var window = _unity.Resolve<IDialogWindow>(WindowType.AboutWidow.ToString());
+			var window = _unity.Resolve<IDialogWindow>(WindowType.AboutDialog.ToString());
 			var ws = _unity.Resolve<IWindowService>();
 			var os = _unity.Resolve<IObjectStorageService>();
-			ws.ShowDialog<object>(window, this, os.GetInstance<IWindow>(WindowType.MainWidow.ToString()));
+			ws.ShowDialog<object>(window, this, os.GetInstance<IWindow>(WindowType.MainWindow.ToString()));
 		}
 		#endregion
 

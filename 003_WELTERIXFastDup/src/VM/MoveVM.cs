@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Microsoft.Practices.Unity;
+using Unity;
 using WELTERIX.FastDup.VM;
 using WELTERIX.FastDup.VM.Windows;
 using WELTERIX.Common.Servicies.Interface.WindowService;
@@ -64,7 +64,7 @@ namespace WELTERIX.FastDup.VM
 
        void BrowseFolder()
        {
-           IDialogWindow d = _unity.Resolve<IDialogWindow>($"{WindowType.AddFolderDialog}");
+           IDialogWindow d = _unity.Resolve<IDialogWindow>($"{WindowType.FolderDialog}");
            var winService = _unity.Resolve<IWindowService>();
            winService.ShowDialog<object>(d);
            // The dialog result is cast to a list. A null or empty list leaves Folder unchanged;

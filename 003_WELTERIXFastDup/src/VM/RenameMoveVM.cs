@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using WELTERIX.FastDup.VM;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace WELTERIX.FastDup.VM
 {

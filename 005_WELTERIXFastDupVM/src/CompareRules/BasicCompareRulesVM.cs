@@ -1,6 +1,6 @@
 using WELTERIX.Common.Configuration;
 using WELTERIX.FastDup.Interfaces.CompareRules;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Collections.Generic;
 using System.ComponentModel;
 

@@ -1,6 +1,6 @@
 using WELTERIX.FastDup.Interfaces.CompareRules;
 using Microsoft.Practices.Prism;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace WELTERIX.FastDup.VM.CompareRules
 {

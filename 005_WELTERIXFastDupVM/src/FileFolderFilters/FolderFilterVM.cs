@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Input;
 using Microsoft.Practices.ObjectBuilder2;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
 using WELTERIX.Common.Configuration;
 using WELTERIX.Common.Servicies.Interface.ObjectStorage;
 using WELTERIX.Common.Servicies.Interface.WindowService;

@@ -10,7 +10,7 @@ using WELTERIX.FastDup.Interfaces.FileFilters;
 using WELTERIX.FastDup.Interfaces.FileSystem;
 using WELTERIX.FastDup.Interfaces.FolderFilters;
 using Microsoft.Practices.Prism.Modularity;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace WELTERIX.FastDup.Impl
 {
@@ -29,18 +29,18 @@ namespace WELTERIX.FastDup.Impl
 		/// </summary>
 		public void Initialize()
 		{
-			_container.RegisterType<IEFDupFinderConstructor, DupFinderConstructor>();
+			_container.RegisterType<IEFDupFinderConstructor, DuplicateFinderFactory>();
 			// Registered by concrete type only, so consumers resolve EFDupFinder directly rather
 			// than through an interface.
 			_container.RegisterType<EFDupFinder>();
 
-			_container.RegisterType<IEFCompareRuleContent, ContentRule>();
-			_container.RegisterType<IEFCompareRuleDates, DatesRule>();
-			_container.RegisterType<IEFCompareRuleHash, HashRule>();
-			_container.RegisterType<IEFCompareRuleImage, ImageRule>();
-			_container.RegisterType<IEFCompareRuleMusic, MusicRule>();
-			_container.RegisterType<IEFCompareRuleName, NameRule>();
-			_container.RegisterType<IEFCompareRuleSize, SizeRule>();
+			_container.RegisterType<IEFCompareRuleContent, ContentCompareRule>();
+			_container.RegisterType<IEFCompareRuleDates, DateCompareRule>();
+			_container.RegisterType<IEFCompareRuleHash, HashCompareRule>();
+			_container.RegisterType<IEFCompareRuleImage, ImageCompareRule>();
+			_container.RegisterType<IEFCompareRuleMusic, MusicCompareRule>();
+			_container.RegisterType<IEFCompareRuleName, NameCompareRule>();
+			_container.RegisterType<IEFCompareRuleSize, SizeCompareRule>();
 
 			// EFFileScaner's constructor takes an EFFolderFilterGroup, which Unity builds as a
 			// concrete type when it resolves the scanner.
@@ -53,7 +53,7 @@ namespace WELTERIX.FastDup.Impl
 			_container.RegisterType<IEFExtensionRepository, EFExtensionRepository>();
 			_container.RegisterType<IEFFileFilterSize, SizeFileFilter>();
 			_container.RegisterType<IEFFileFilterExtension, ExtensionFileFilter>();
-			_container.RegisterType<IEFFileFilterAttr, AttrFileFilter>();
+			_container.RegisterType<IEFFileFilterAttr, AttributeFileFilter>();
 			_container.RegisterType<IEFFileFilterCreateDate, CreateDateFileFilter>();
 		}
 	}

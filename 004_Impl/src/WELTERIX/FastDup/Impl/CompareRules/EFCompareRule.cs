@@ -84,21 +84,21 @@ namespace WELTERIX.FastDup.Impl.CompareRules
         {
             switch (type)
             {
-                case EFCompareRuleType.ByContent:
+                case EFCompareRuleType.FileBytes:
                     return new ContentCompareRule();
-                case EFCompareRuleType.ByHash:
+                case EFCompareRuleType.FileCRC:
                     return new HashCompareRule();
-                case EFCompareRuleType.ByPartialHash:
+                case EFCompareRuleType.RegEx:
                     return new PartialHashCompareRule();
-                case EFCompareRuleType.BySize:
+                case EFCompareRuleType.Size:
                     return new SizeCompareRule();
-                case EFCompareRuleType.ByName:
+                case EFCompareRuleType.Name:
                     return new NameCompareRule();
-                case EFCompareRuleType.ByDate:
+                case EFCompareRuleType.Date:
                     return new DateCompareRule();
-                case EFCompareRuleType.ByMusic:
+                case EFCompareRuleType.Music:
                     return new MusicCompareRule();
-                case EFCompareRuleType.ByImage:
+                case EFCompareRuleType.Image:
                     return new ImageCompareRule();
                 default:
                     return null;

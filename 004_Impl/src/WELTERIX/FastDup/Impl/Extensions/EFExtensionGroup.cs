@@ -46,7 +46,7 @@ namespace WELTERIX.FastDup.Impl.Extensions
 			if( string.IsNullOrWhiteSpace( extensions ) )
 				return null;
 
-			var matches = Regex.Matches( extensions, @"(\.))" );
+			var matches = Regex.Matches( extensions, @"[^\s,;]+" );
 			if( matches.Count == 0 )
 				return null;
 

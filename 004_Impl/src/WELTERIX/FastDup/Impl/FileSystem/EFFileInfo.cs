@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace WELTERIX.FastDup.Impl.FileSystem
 {
@@ -17,6 +17,9 @@ namespace WELTERIX.FastDup.Impl.FileSystem
 		private string _name;
 		private string _nameUpper;
 		private string _extension;
+		private string _extensionUpper;
+		private string _nameOnly;
+		private string _nameOnlyUpper;
 		private string _artist;
 		private string _artistUpper;
 		private string _album;
@@ -62,6 +65,33 @@ namespace WELTERIX.FastDup.Impl.FileSystem
 			get
 			{
 				return _extension ?? ( _extension = global::System.IO.Path.GetExtension( Path ) );
+			}
+		}
+
+		public string ExtensionUpper
+		{
+			get
+			{
+				return _extensionUpper ?? ( _extensionUpper = Extension.ToUpper() );
+			}
+		}
+
+		/// <summary>
+		/// The name without its extension.
+		/// </summary>
+		public string NameOnly
+		{
+			get
+			{
+				return _nameOnly ?? ( _nameOnly = global::System.IO.Path.GetFileNameWithoutExtension( Path ) );
+			}
+		}
+
+		public string NameOnlyUpper
+		{
+			get
+			{
+				return _nameOnlyUpper ?? ( _nameOnlyUpper = NameOnly.ToUpper() );
 			}
 		}
 

@@ -80,7 +80,7 @@ namespace WELTERIX.FastDup.Impl.FileSystem
 						{
 							// Files are listed only in folders whose filter result is Include;
 							// other folders still have their subfolders walked.
-							if( procItem.filterResult == EFFolderFilterResult.Include )
+							if( procItem.filterResult == EFFolderFilterResult.IncludeWithSubFolders )
 								procItem.fileEnumerator = procItem.folder.GetFileEnumerator();
 							else
 							{
@@ -127,7 +127,7 @@ namespace WELTERIX.FastDup.Impl.FileSystem
 						{
 							var dirFilterResult = _filterGroup.GetFiltersResult( procItem.folderEnumerator.Current.Path );
 							// Excluded folders are skipped together with everything beneath them.
-							if( dirFilterResult == EFFolderFilterResult.Exclude )
+							if( dirFilterResult == EFFolderFilterResult.Ignore )
 								continue;
 							_stack.Push( new ScanFrame {folder = procItem.folderEnumerator.Current, filterResult = dirFilterResult} );
 						}

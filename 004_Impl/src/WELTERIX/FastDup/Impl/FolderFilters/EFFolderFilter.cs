@@ -2,7 +2,7 @@ using WELTERIX.Common.Win32.FileSystem;
 using WELTERIX.FastDup.Impl.FileSystem;
 using WELTERIX.FastDup.Interfaces.FileSystem;
 using WELTERIX.FastDup.Interfaces.FolderFilters;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace WELTERIX.FastDup.Impl.FolderFilters
 {

@@ -36,7 +36,7 @@ namespace WELTERIX.FastDup.Impl.FolderFilters
             return
                 this.Filters.Select(f => f.GetRootFolder())
                     .Where(r => r != null)
-                    .Where(r => !this.Filters.Any(f => f.FilterFolder(r) != EFFolderFilterResult.Filter))
+                    .Where(r => !this.Filters.Any(f => f.FilterFolder(r) != EFFolderFilterResult.IncludeWithSubFolders))
                     .Select(r => new EFFolderInfo(this.mFileSystem, r))
                     .ToList();
         }

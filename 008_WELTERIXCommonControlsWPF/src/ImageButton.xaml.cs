@@ -2,12 +2,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 
-namespace WELTERIX.FastDup
+namespace WELTERIX.Common.Controls.WPF
 {
     /// <summary>
     /// Логика взаимодействия для ImageButton.xaml
     /// </summary>
-    public partial class ImageButton : UserControl
+    public partial class ImageButton : Button
     {
         public ImageButton()
         {
