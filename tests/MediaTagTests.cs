@@ -20,13 +20,14 @@ public class MediaTagTests : IDisposable
     {
         _ws.Profile.BasicCompareRulesVM.NameRule = false;
         _ws.Profile.BasicCompareRulesVM.MusicSongTitle = true;
-        WriteSong("one.wav", "Summer Song");
-        WriteSong("sub/two.wav", "SUMMER SONG");
-        WriteSong("three.wav", "Winter Song");
-        // TagLib cannot read this type: it has no title and is no error.
+        // Scanned first (the root's files come before its folders'): TagLib cannot read this type,
+        // so it has no title, and that is no error.
         var text = _ws.Write("notes.txt", "plain text");
+        WriteSong("a/one.wav", "Summer Song");
+        WriteSong("a/sub/two.wav", "SUMMER SONG");
+        WriteSong("b/three.wav", "Winter Song");
 
-        Assert.Equal(new[] { "one.wav|sub/two.wav" }, _ws.SearchGroups());
+        Assert.Equal(new[] { "a/one.wav|a/sub/two.wav" }, _ws.SearchGroups());
 
         var info = new EFFileSystem().GetFileInfo(text);
         Assert.Null(info.Title);

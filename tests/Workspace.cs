@@ -29,7 +29,7 @@ public sealed class Workspace : IDisposable
         Files = Path.Combine(Root, "files");
         Directory.CreateDirectory(Files);
         // Mono takes the application data folder from XDG_CONFIG_HOME.
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(Root, "config")).FullName);
         // The default extension groups file is read from the working directory.
         Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
 
