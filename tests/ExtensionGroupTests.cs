@@ -62,18 +62,4 @@ public class ExtensionGroupTests : IDisposable
         repository = new EFExtensionRepository();
         Assert.Equal(4, repository.GetExtensionGroups().Count());
     }
-
-    [Fact]
-    public void TypedIncludeExtensionsReachTheSearch()
-    {
-        _ws.Write("a/x.txt", "1");
-        _ws.Write("b/x.txt", "1");
-        _ws.Write("a/y.log", "1");
-        _ws.Write("b/y.log", "1");
-        _ws.Write("a/z.jpg", "1");
-        _ws.Write("b/z.jpg", "1");
-        _ws.Profile.FolderFilterVM.IncludeFileExtensions = "*.txt; LOG";
-
-        Assert.Equal(new[] { "a/x.txt|b/x.txt", "a/y.log|b/y.log" }, _ws.SearchGroups());
-    }
 }

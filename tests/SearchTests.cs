@@ -117,6 +117,7 @@ public class SearchTests : IDisposable
             File.SetAttributes(hidden, File.GetAttributes(hidden) | FileAttributes.Hidden);
         }
         var filters = _ws.Profile.FolderFilterVM;
+        // Typed as text, as in the include and exclude fields.
         filters.IncludeFileExtensions = "*.txt, .log";
         filters.ExcludeFileExtensions = "log";
         filters.FileSizeFrom = 1;
