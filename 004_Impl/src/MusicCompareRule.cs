@@ -40,7 +40,7 @@ sealed class MusicCompareRule : EFCompareRule, IEFCompareRuleMusic
 
     /// <summary>
     /// The hashes are combined with XOR, so swapping a title and album value between two files
-    /// gives the same hash. Compare still separates them.
+    /// gives the same hash. Compare still separates them. A missing tag hashes as an empty one.
     /// </summary>
     public override int CalculateHash(EFFileInfo obj)
     {
