@@ -137,7 +137,7 @@ public class SearchTests : IDisposable
     }
 
     [Fact]
-    public void CancelKeepsTheGroupsFoundSoFar()
+    public void CancelKeepsTheGroupsFoundSoFarAndTheNextSearchStartsAfresh()
     {
         foreach (var name in new[] { "p.txt", "q.txt", "r.txt" })
         {
@@ -150,6 +150,10 @@ public class SearchTests : IDisposable
         Assert.Single(_ws.SearchGroups(source.Token));
         Assert.Equal(1, _ws.Listener.Ended);
         Assert.True(_ws.Listener.Processed.Count < 6);
+
+        // The same finder searches again from its own roots only, so each file is listed once.
+        _ws.Listener.OnDuplicate = () => { };
+        Assert.Equal(new[] { "a/p.txt|b/p.txt", "a/q.txt|b/q.txt", "a/r.txt|b/r.txt" }, _ws.SearchGroups());
 
         // MainVM.CancelSearch sets Canceling; the end of the search then reports it canceled.
         var progress = new ProgressVM();

@@ -49,6 +49,7 @@ namespace WELTERIX.FastDup.Impl.FileSystem
 
 		public void StartScaning()
 		{
+			_stack.Clear();
 			var rootFolderInfos = _filterGroup.GetRootFolders();
 			if( rootFolderInfos.Count > 0 )
 				rootFolderInfos.ForEach( AddFolderToProcessing );
