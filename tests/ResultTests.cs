@@ -44,6 +44,9 @@ public class ResultTests : IDisposable
     [Fact]
     public void FolderCommandsSelectAndUnselectByTheCurrentFolder()
     {
+        // A sibling folder whose name starts like "a" lies outside it.
+        _ws.Write("a2/one.txt", "c");
+        _result.SetResult(_ws.Search());
         var notices = new List<string>();
         _result.PropertyChanged += (sender, args) => notices.Add(args.PropertyName);
         Assert.False(_result.SeletFolderCommand.CanExecute(null));
@@ -65,8 +68,11 @@ public class ResultTests : IDisposable
         Assert.False(_result.UnselectAllCommand.CanExecute(null));
 
         Run(_result.SelectOtherFoldersCommand, "b/one.txt");
-        Assert.Equal("a/one.txt|a/sub/two.txt|a/two.txt", Selected());
+        Assert.Equal("a/one.txt|a/sub/two.txt|a/two.txt|a2/one.txt", Selected());
         Assert.True(_result.UnselectAllCommand.CanExecute(null));
+
+        Run(_result.UnselectFolderWithSubfoldersCommand, "a/one.txt");
+        Assert.Equal("a2/one.txt", Selected());
 
         _result.UnselectAllCommand.Execute(null);
         Assert.Equal("", Selected());

@@ -12,6 +12,7 @@ using WELTERIX.Common.Servicies.Interface.ObjectStorage;
 using WELTERIX.Common.Servicies.Interface.WindowService;
 using WELTERIX.Common.Utils.Format;
 using WELTERIX.Common.Win32;
+using WELTERIX.Common.Win32.FileSystem;
 using WELTERIX.FastDup.Interfaces;
 using WELTERIX.FastDup.Interfaces.FileSystem;
 using WELTERIX.FastDup.VM.Windows;
@@ -287,9 +288,7 @@ namespace WELTERIX.FastDup.VM {
             DupFileVM.DisableUpdates = true;
             DupFiles.ForEach(x =>
             {
-                // Prefix test, case-insensitive: it also matches sibling folders sharing the
-                // prefix, e.g. "C:\Data" matches "C:\Data2".
-                if (x.Folder.StartsWith(folder, true, CultureInfo.InvariantCulture))
+                if (string.Compare(x.Folder, folder, StringComparison.OrdinalIgnoreCase) == 0 || FileUtils.IsDirectoryParentOf(folder, x.Folder))
                     x.Selected = true;
             });
             CalculateSelectionStats();
@@ -432,7 +431,7 @@ namespace WELTERIX.FastDup.VM {
             DupFileVM.DisableUpdates = true;
             DupFiles.ForEach(x =>
             {
-                if (x.Folder.StartsWith(folder, true, CultureInfo.InvariantCulture))
+                if (string.Compare(x.Folder, folder, StringComparison.OrdinalIgnoreCase) == 0 || FileUtils.IsDirectoryParentOf(folder, x.Folder))
                     x.Selected = false;
             });
             CalculateSelectionStats();
@@ -680,6 +679,7 @@ namespace WELTERIX.FastDup.VM {
             {
                 DupFiles.Remove(x);
             });
+            CalculateSelectionStats();
             UpdateFileCommands();
             UpdateSelectedFileCommands();
             UpdateFileEditCommands();
