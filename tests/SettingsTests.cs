@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Unity;
 using WELTERIX.Common.Configuration;
 using WELTERIX.FastDup.VM;
@@ -52,9 +53,16 @@ public class SettingsTests : IDisposable
         result.FileNameColumnOrder = 6;
         ChangeProfile(_ws.Profile);
         var collection = _ws.Container.Resolve<ApplicationSettingsCollection>();
+        // Bound views follow the reset only through the view models' notices.
+        var notices = new List<string>();
+        _ws.Profile.BasicCompareRulesVM.PropertyChanged += (sender, args) => notices.Add(args.PropertyName);
+        _ws.Profile.FolderFilterVM.PropertyChanged += (sender, args) => notices.Add(args.PropertyName);
 
         collection.Reset();
         AssertDefaults(_ws.Profile.BasicCompareRulesVM, _ws.Profile.FolderFilterVM);
+        foreach (var name in new[] { "NameRule", "SizeRule", "CreateDateRule", "ImageDateTaken", "MusicSongTitle",
+                                     "FileSizeFrom", "FileSizeTo", "FileSizeUnitIndexFrom", "FileSizeUnitIndexTo" })
+            Assert.Contains(name, notices);
         Assert.True(result.ShowSizeColumn);
         Assert.Equal(2, result.FileNameColumnOrder);
 
@@ -77,10 +85,15 @@ public class SettingsTests : IDisposable
         profile.BasicCompareRulesVM.NameRule = false;
         profile.BasicCompareRulesVM.ContentRule = true;
         profile.BasicCompareRulesVM.MusicSongTitle = true;
+        profile.BasicCompareRulesVM.SizeRule = true;
+        profile.BasicCompareRulesVM.CreateDateRule = true;
+        profile.BasicCompareRulesVM.ImageDateTaken = true;
         var filters = profile.FolderFilterVM;
         filters.ExcludeFolders.Add(new ObservableString { Value = "/skipped" });
         filters.IncludeFileExtensions = "jpg; *.png";
         filters.CreateDateFrom = new DateTime(2011, 5, 6);
+        filters.FileSizeFrom = 1;
+        filters.FileSizeUnitIndexFrom = 1;
         filters.FileSizeTo = 3;
         filters.FileSizeUnitIndexTo = 2;
         filters.Hidden = true;

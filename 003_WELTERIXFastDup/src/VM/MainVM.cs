@@ -291,6 +291,9 @@ namespace WELTERIX.FastDup.VM
 			// The reset is saved straight away, whatever SaveProfileOnExit is set to.
 			var pc = _unity.Resolve<ApplicationSettingsCollection>();
 			pc.Reset();
+			// The reset gives FolderFilterVM a new IncludeFolders list, which is hooked like the first.
+			ProfileVM.FolderFilterVM.IncludeFolders.CollectionChanged += (sender, args) => UpdateCommands();
+			UpdateCommands();
 			pc.Save();
 		}
 	}

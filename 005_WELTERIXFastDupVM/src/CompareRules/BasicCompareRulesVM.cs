@@ -44,8 +44,20 @@ namespace WELTERIX.FastDup.VM.CompareRules
 			}
 		}
 
+		private bool _nameRule;
 		[PropertySetting(DefaultValue = true)]
-		public bool NameRule { get; set; }
+		public bool NameRule
+		{
+			get { return _nameRule; }
+			set
+			{
+				if (_nameRule != value)
+				{
+					_nameRule = value;
+					OnPropertyChanged("NameRule");
+				}
+			}
+		}
 
 		private bool _contentRule;
 		/// <summary>
@@ -76,9 +88,15 @@ namespace WELTERIX.FastDup.VM.CompareRules
 			// ContentRule forces the size check on: with ContentRule true this returns true
 			// whatever was set.
 			get { return ContentRule || _sizeRule; }
-			// The stored flag raises no notification; it takes effect again once ContentRule is
-			// turned off.
-			set { _sizeRule = value; }
+			// The stored flag takes effect again once ContentRule is turned off.
+			set
+			{
+				if (_sizeRule != value)
+				{
+					_sizeRule = value;
+					OnPropertyChanged("SizeRule");
+				}
+			}
 		}
 
 		public bool SizeRuleEnabled
@@ -86,14 +104,50 @@ namespace WELTERIX.FastDup.VM.CompareRules
 			get { return !ContentRule; }
 		}
 
+		private bool _createDateRule;
 		[PropertySetting(DefaultValue = false)]
-		public bool CreateDateRule { get; set; }
+		public bool CreateDateRule
+		{
+			get { return _createDateRule; }
+			set
+			{
+				if (_createDateRule != value)
+				{
+					_createDateRule = value;
+					OnPropertyChanged("CreateDateRule");
+				}
+			}
+		}
 
+		private bool _imageDateTaken;
 		[PropertySetting(DefaultValue = false)]
-		public bool ImageDateTaken { get; set; }
+		public bool ImageDateTaken
+		{
+			get { return _imageDateTaken; }
+			set
+			{
+				if (_imageDateTaken != value)
+				{
+					_imageDateTaken = value;
+					OnPropertyChanged("ImageDateTaken");
+				}
+			}
+		}
 
+		private bool _musicSongTitle;
 		[PropertySetting(DefaultValue = false)]
-		public bool MusicSongTitle { get; set; }
+		public bool MusicSongTitle
+		{
+			get { return _musicSongTitle; }
+			set
+			{
+				if (_musicSongTitle != value)
+				{
+					_musicSongTitle = value;
+					OnPropertyChanged("MusicSongTitle");
+				}
+			}
+		}
 
 		/// <summary>
 		/// Load default values for the compare rules

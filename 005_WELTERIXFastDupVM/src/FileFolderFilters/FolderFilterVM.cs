@@ -36,6 +36,8 @@ namespace WELTERIX.FastDup.VM.FileFolderFilters
 		public DateTime? _createDateTo;
 		private long? _fileSizeFrom;
 		private long? _fileSizeTo;
+		private int _fileSizeUnitIndexFrom;
+		private int _fileSizeUnitIndexTo;
 		private bool _hidden;
 		private bool _system;
 		private bool _temporary;
@@ -132,7 +134,18 @@ namespace WELTERIX.FastDup.VM.FileFolderFilters
 		/// Index into FileSizeUnits; CalculateByteSize accepts only 0, 1 and 2.
 		/// </summary>
 		[PropertySetting(DefaultValue = null)]
-		public int FileSizeUnitIndexFrom { get; set; }
+		public int FileSizeUnitIndexFrom
+		{
+			get
+			{
+				return _fileSizeUnitIndexFrom;
+			}
+			set
+			{
+				_fileSizeUnitIndexFrom = value;
+				OnPropertyChanged("FileSizeUnitIndexFrom");
+			}
+		}
 
 		[PropertySetting(SerializeAs = "Binary", Nullable = true, DefaultValue = null)]
 		public long? FileSizeFrom
@@ -140,11 +153,10 @@ namespace WELTERIX.FastDup.VM.FileFolderFilters
 			get { return _fileSizeFrom; }
 			set
 			{
-				// Clearing the value returns before OnPropertyChanged, so bound views are not told
-				// the size was cleared.
 				if (!value.HasValue)
 				{
 					_fileSizeFrom = null;
+					OnPropertyChanged("FileSizeFrom");
 					return;
 				}
 
@@ -156,7 +168,18 @@ namespace WELTERIX.FastDup.VM.FileFolderFilters
 		}
 
 		[PropertySetting(DefaultValue = null)]
-		public int FileSizeUnitIndexTo{ get; set; }
+		public int FileSizeUnitIndexTo
+		{
+			get
+			{
+				return _fileSizeUnitIndexTo;
+			}
+			set
+			{
+				_fileSizeUnitIndexTo = value;
+				OnPropertyChanged("FileSizeUnitIndexTo");
+			}
+		}
 
 		[PropertySetting(SerializeAs = "Binary", Nullable = true, DefaultValue = null)]
 		public long? FileSizeTo
@@ -167,6 +190,7 @@ namespace WELTERIX.FastDup.VM.FileFolderFilters
 				if (!value.HasValue)
 				{
 					_fileSizeTo = null;
+					OnPropertyChanged("FileSizeTo");
 					return;
 				}
 
