@@ -16,6 +16,9 @@ public class LibraryTests
             FileAssociation.AssociateFiles(true, extension, "/opt/fastdup/fastdup.exe", progId);
             Assert.True(FileAssociation.IsFilesAssociated(extension, progId));
             Assert.False(FileAssociation.IsFilesAssociated(extension, "FastDupTests.Other"));
+            // The shell starts the program from the ProgID's open command.
+            using (var command = Registry.ClassesRoot.OpenSubKey(progId + @"\shell\open\command"))
+                Assert.Equal("\"/opt/fastdup/fastdup.exe\" \"%1\"", command.GetValue(null));
 
             FileAssociation.AssociateFiles(false, extension, "/opt/fastdup/fastdup.exe", progId);
             Assert.False(FileAssociation.IsFilesAssociated(extension, progId));

@@ -23,6 +23,7 @@ namespace WELTERIX.Common.Win32.FileSystem {
                     if (regKey == null) {
                         return false;
                     }
+                    regKey.Close();
                 } catch {
                     return false;
                 }
@@ -33,7 +34,7 @@ namespace WELTERIX.Common.Win32.FileSystem {
         public void Create() {
             try {
                 RegistryKey regKeyClasses = Registry.ClassesRoot;
-                regKeyClasses.CreateSubKey(_extension);
+                regKeyClasses.CreateSubKey(_extension).Close();
             } catch {
             }
         }
@@ -49,8 +50,9 @@ namespace WELTERIX.Common.Win32.FileSystem {
         public string GetProgID() {
             try {
                 RegistryKey regKeyClasses = Registry.ClassesRoot;
-                regKeyClasses = regKeyClasses.OpenSubKey(_extension);
-                return regKeyClasses.GetValue(string.Empty, null, RegistryValueOptions.DoNotExpandEnvironmentNames).ToString();
+                using (RegistryKey regKey = regKeyClasses.OpenSubKey(_extension)) {
+                    return regKey.GetValue(string.Empty, null, RegistryValueOptions.DoNotExpandEnvironmentNames).ToString();
+                }
             } catch {
                 return string.Empty;
             }
@@ -73,12 +75,12 @@ namespace WELTERIX.Common.Win32.FileSystem {
                 if (bAssociate) {
                     RegistryKey regKeyClasses = Registry.ClassesRoot;
                     RegistryKey regKeyProgRef = regKeyClasses.CreateSubKey(progID);
-                    RegistryKey regKeyShell = regKeyProgRef.CreateSubKey("shell");
+                    RegistryKey regKeyShell = regKeyProgRef.CreateSubKey(@"shell\open\command");
                     // Quoting the path keeps paths with spaces intact; "%1" receives the opened
                     // file's name.
                     regKeyShell.SetValue(null, "\"" + path + "\" \"%1\"");
                     regKeyShell.Close();
-                    RegistryKey regKeyOpen = regKeyProgRef.CreateSubKey("open");
+                    RegistryKey regKeyOpen = regKeyProgRef.CreateSubKey("DefaultIcon");
                     // "path,0" selects the first icon in the file; ExpandString lets environment
                     // variables in path expand.
                     regKeyOpen.SetValue(null, path + ",0", RegistryValueKind.ExpandString);
