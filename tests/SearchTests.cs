@@ -12,6 +12,7 @@ using WELTERIX.FastDup.Interfaces.FileSystem;
 using WELTERIX.FastDup.Interfaces.FolderFilters;
 using WELTERIX.FastDup.VM;
 using WELTERIX.FastDup.VM.Progress;
+using Unity;
 using Xunit;
 
 public class SearchTests : IDisposable
@@ -71,6 +72,12 @@ public class SearchTests : IDisposable
         _ws.Write("small3.txt", "Same small content");
 
         Assert.Equal(new[] { "big1.bin|sub/big2.dat", "small1.txt|small2.txt" }, _ws.SearchGroups());
+
+        // A file that shrinks after its size was read gives the bytes it still has.
+        var shrunk = new EFFileInfo(new EFFileSystem(), _ws.Write("shrunk.bin", big));
+        Assert.Equal(10000, shrunk.Size);
+        File.WriteAllBytes(shrunk.Path, big.Take(100).ToArray());
+        Assert.Equal(big.Take(100), new EFSmallFileCache().LoadFileHeader(shrunk).Take(100));
     }
 
     [Fact]
@@ -83,6 +90,13 @@ public class SearchTests : IDisposable
         _ws.Write("c.txt", "a", new DateTime(2012, 1, 1, 10, 0, 0));
 
         Assert.Equal(new[] { "a.txt|b.log" }, _ws.SearchGroups());
+
+        // Dates compare in the whole seconds they hash to: 0.9 s and 1.1 s past are a second apart.
+        var rule = (EFCompareRule)_ws.Container.Resolve<IEFCompareRuleDates>();
+        var system = new EFFileSystem();
+        var before = new EFFileInfo(system, _ws.Write("d.txt", "d", new DateTime(2010, 1, 1, 10, 0, 0, 900)));
+        var after = new EFFileInfo(system, _ws.Write("e.txt", "e", new DateTime(2010, 1, 1, 10, 0, 1, 100)));
+        Assert.NotEqual(0, rule.Compare(before, after));
     }
 
     [Fact]

@@ -34,9 +34,8 @@ sealed class DateCompareRule : EFCompareRule, IEFCompareRuleDates
     }
 
     /// <summary>
-    /// Seconds are taken from whole ticks here, while Compare divides the tick difference. Example:
-    /// 1.9 s and 2.1 s fall into different seconds but compare equal, because their difference is
-    /// 0.2 s.
+    /// Dates are matched in whole seconds, here and in Compare: 1.9 s and 2.1 s fall into different
+    /// seconds and differ.
     /// </summary>
     public override int CalculateHash(EFFileInfo obj)
     {
@@ -64,7 +63,7 @@ sealed class DateCompareRule : EFCompareRule, IEFCompareRuleDates
         // sets the sort order and does not change which files compare equal.
         if (this.CreateDate)
         {
-            long tmp = (obj1.CreateDate.Ticks - obj2.CreateDate.Ticks) / 10000000L;
+            long tmp = obj1.CreateDate.Ticks / 10000000L - obj2.CreateDate.Ticks / 10000000L;
             if (tmp < 0)
             {
                 return -1;
@@ -76,7 +75,7 @@ sealed class DateCompareRule : EFCompareRule, IEFCompareRuleDates
         }
         if (this.ModDate)
         {
-            long tmp = (obj1.ModDate.Ticks - obj2.ModDate.Ticks) / 10000000L;
+            long tmp = obj1.ModDate.Ticks / 10000000L - obj2.ModDate.Ticks / 10000000L;
             if (tmp < 0)
             {
                 return -1;

@@ -102,6 +102,7 @@ sealed class DuplicateSearch
     private void AdjustRuleForIt(EFCompareRule rule)
     {
         rule.FileCache = _fileCache;
+        rule.Listener = _progressListener;
     }
 
     /////////////////////////////////////////////////////////////////////////

@@ -59,7 +59,7 @@ sealed class ImageCompareRule : EFCompareRule, IEFCompareRuleImage
         
         if (SameDateTaken)
         {
-            hash ^= obj.DateTaken.GetHashCode();
+            hash ^= (obj.DateTaken.Ticks / 10000000L).GetHashCode();
         }
 
         return hash;
@@ -89,10 +89,9 @@ sealed class ImageCompareRule : EFCompareRule, IEFCompareRuleImage
 
         if (SameDateTaken)
         {
-            // Dates are compared in whole seconds, so shots less than a second apart compare
-            // equal. The hash must agree with this, but it uses the full DateTime hash, so
-            // equal-to-the-second dates can still land in different buckets.
-            long tmp = (obj1.DateTaken.Ticks - obj2.DateTaken.Ticks) / 10000000L; // seconds
+            // Dates are compared in whole seconds, as the hash takes them, so shots taken in the
+            // same second compare equal.
+            long tmp = obj1.DateTaken.Ticks / 10000000L - obj2.DateTaken.Ticks / 10000000L; // seconds
 
             if (tmp < 0)
                 return -1;

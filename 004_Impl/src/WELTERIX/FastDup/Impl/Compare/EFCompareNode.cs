@@ -201,7 +201,7 @@ namespace WELTERIX.FastDup.Impl.Compare
             // listener can add it to a running total.
             long lastDupSize = DupSize - TotalSize;
             DupSize += fileInfo.Size;
-            if (TotalSize == 0)
+            if (Files.Count == 1)
                 TotalSize = DupSize;
             else if (TotalSize > fileInfo.Size)
                 TotalSize = fileInfo.Size;

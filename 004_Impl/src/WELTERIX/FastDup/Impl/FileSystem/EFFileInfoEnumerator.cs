@@ -55,6 +55,8 @@ namespace WELTERIX.FastDup.Impl.FileSystem
 
 		public void Dispose()
 		{
+			if( m_files != null )
+				m_files.Dispose();
 		}
 	}
 }

@@ -51,6 +51,8 @@ namespace WELTERIX.FastDup.Impl.FileSystem
 
 		public void Dispose()
 		{
+			if( m_directories != null )
+				m_directories.Dispose();
 		}
 	}
 }

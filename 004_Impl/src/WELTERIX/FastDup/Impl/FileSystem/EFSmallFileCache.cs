@@ -53,10 +53,12 @@ namespace WELTERIX.FastDup.Impl.FileSystem
 			using( var fs = File.OpenRead( file.Path ) )
 			{
 				var index = 0;
+				var count = (int)System.Math.Min( file.Size, readSize );
+				int read;
 				do
 				{
-                    index += fs.Read( buffer, index, System.Math.Min( (int)( file.Size - index ), readSize ) );
-				} while( index < System.Math.Min( (int)( file.Size - index ), readSize ) );
+					index += read = fs.Read( buffer, index, count - index );
+				} while( read > 0 && index < count );
 			}
 
 			_smallFileCache.Add( file.Path, new KeyValuePair<int, byte[]>( _maxOrder++, buffer ) );
@@ -77,6 +79,7 @@ namespace WELTERIX.FastDup.Impl.FileSystem
 					break;
 
 				sizeToRemove -= val.Value.Key;
+				_dataSize -= val.Value.Key;
 				_smallFileCache.Remove( val.Value.Value );
 			}
 		}

@@ -32,7 +32,7 @@ namespace WELTERIX.FastDup.Impl.FolderFilters
 
         public List<EFFolderInfo> GetRootFolders()
         {
-            // Keeps only include roots that no filter yields something other than Filter for.
+            // Keeps only include roots that every filter yields IncludeWithSubFolders for.
             return
                 this.Filters.Select(f => f.GetRootFolder())
                     .Where(r => r != null)

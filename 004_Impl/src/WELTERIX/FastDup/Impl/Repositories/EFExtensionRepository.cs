@@ -79,11 +79,9 @@ namespace WELTERIX.FastDup.Impl.Repositories
             try
             {
                 var serializer = new XmlSerializer(typeof (List<EFExtensionGroup>));
-                // The reader is not closed when deserializing throws; any error makes the load
-                // report failure.
-                TextReader reader = new StreamReader(fullName);
-                list = (List<EFExtensionGroup>) serializer.Deserialize(reader);
-                reader.Close();
+                // Any error makes the load report failure.
+                using (TextReader reader = new StreamReader(fullName))
+                    list = (List<EFExtensionGroup>) serializer.Deserialize(reader);
             }
             catch
             {
@@ -116,9 +114,8 @@ namespace WELTERIX.FastDup.Impl.Repositories
                 var appDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
 
                 var serializer = new XmlSerializer(typeof (List<EFExtensionGroup>));
-                TextWriter writer = new StreamWriter(Path.Combine(appDataFolder, EncodedStringTable.ResolveString(1609287644)));
-                serializer.Serialize(writer, mExtensionGroups);
-                writer.Close();
+                using (TextWriter writer = new StreamWriter(Path.Combine(appDataFolder, EncodedStringTable.ResolveString(1609287644))))
+                    serializer.Serialize(writer, mExtensionGroups);
             }
             catch
             {
