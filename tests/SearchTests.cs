@@ -172,6 +172,7 @@ public class SearchTests : IDisposable
         // MainVM.CancelSearch sets Canceling; the end of the search then reports it canceled.
         var progress = new ProgressVM();
         progress.IsStarted = true;
+        Assert.True(progress.IsStarted);
         progress.SetStep(ProgressVM.Step.Canceling);
         progress.IsComplete = true;
         Assert.Equal("Search canceled", progress.StatsOperationDescription);

@@ -63,6 +63,10 @@ public class SettingsTests : IDisposable
         foreach (var name in new[] { "NameRule", "SizeRule", "CreateDateRule", "ImageDateTaken", "MusicSongTitle",
                                      "FileSizeFrom", "FileSizeTo", "FileSizeUnitIndexFrom", "FileSizeUnitIndexTo" })
             Assert.Contains(name, notices);
+        // The expert rules' defaults come in a new list, which bound views are told of.
+        _ws.Profile.ExpertCompareRulesVM.PropertyChanged += (sender, args) => notices.Add(args.PropertyName);
+        _ws.Profile.ExpertCompareRulesVM.LoadDefaultSettings();
+        Assert.Contains("ExtensionGroups", notices);
         Assert.True(result.ShowSizeColumn);
         Assert.Equal(2, result.FileNameColumnOrder);
 

@@ -473,9 +473,9 @@ namespace WELTERIX.FastDup.VM {
                             if (path == x.FileInfo.Path) continue;
                             File.Move(x.FileInfo.Path, path);
                         }
-                        catch { }
+                        catch { x.Selected = false; }
                     }
-                // All selected entries leave the list whether or not their move succeeded.
+                // A file that could not be renamed was unselected above, so it stays in the list.
                 RemoveSelectedFiles();
             }
         }
@@ -500,7 +500,7 @@ namespace WELTERIX.FastDup.VM {
                             if (path == x.FileInfo.Path) continue;
                             File.Move(x.FileInfo.Path, path);
                         }
-                        catch { }
+                        catch { x.Selected = false; }
                     }
                 RemoveSelectedFiles();
             }    
@@ -526,7 +526,7 @@ namespace WELTERIX.FastDup.VM {
                             if (path == x.FileInfo.Path) continue;
                             File.Move(x.FileInfo.Path, path);
                         }
-                        catch { }
+                        catch { x.Selected = false; }
                     }
                 RemoveSelectedFiles();
             }
@@ -549,7 +549,7 @@ namespace WELTERIX.FastDup.VM {
                         // error dialogs rather than a confirmation per file.
                         FileSystem.DeleteFile(x.FileInfo.Path, UIOption.OnlyErrorDialogs, RecycleOption.SendToRecycleBin);
                     }
-                    catch { }
+                    catch { x.Selected = false; }
                 }
                 RemoveSelectedFiles();                
             }

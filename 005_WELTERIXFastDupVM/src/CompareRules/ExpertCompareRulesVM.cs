@@ -27,9 +27,10 @@ namespace WELTERIX.FastDup.VM.CompareRules
 
 		private void Clear()
 		{
-			// A new collection instance replaces the old one, and ExtensionGroups raises no
-			// notification for this, so existing bindings keep the old collection.
+			// A new collection instance replaces the old one; the notice moves existing bindings
+			// to it.
 			_groups = new WELTERIX.Common.Utils.CustomTypes.ObservableCollectionEx<ExtGroupCompareRulesVM>();
+			OnPropertyChanged("ExtensionGroups");
 		}
 
 		/// <summary>

@@ -177,8 +177,10 @@ namespace WELTERIX.FastDup.VM.Progress
                 if (_isStarted)
                 {
                     // Clear itself sets IsStarted and IsComplete to false through their setters;
-                    // only the true branch here starts the timer, so this does not recurse.
+                    // only the true branch here starts the timer, so this does not recurse. The
+                    // flag is then set back to true.
                     Clear();
+                    _isStarted = true;
                     PropertyUpdate();
                     _timer.Start();
                     _stopWatch.Start();
