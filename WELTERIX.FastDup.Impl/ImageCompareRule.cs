@@ -47,7 +47,7 @@ sealed class ImageCompareRule : EFCompareRule, IEFCompareRuleImage
 
         if (SameBitDepth)
         {
-            hash = obj.BithDepth;
+            hash = obj.BitDepth;
         }
         
         if (SameResolution)
@@ -69,9 +69,9 @@ sealed class ImageCompareRule : EFCompareRule, IEFCompareRuleImage
     {
         if (SameBitDepth)
         {
-            if (obj1.BithDepth < obj2.BithDepth)
+            if (obj1.BitDepth < obj2.BitDepth)
                 return -1;
-            if (obj1.BithDepth > obj2.BithDepth)
+            if (obj1.BitDepth > obj2.BitDepth)
                 return 1;
         }
         

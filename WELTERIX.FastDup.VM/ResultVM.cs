@@ -87,17 +87,17 @@ namespace WELTERIX.FastDup.VM {
         /// </summary>
         public string StatsNotSelectedFiles { get { return _statsNotSelectedFiles; } set { _statsNotSelectedFiles = value; OnPropertyChanged("StatsNotSelectedFiles"); } }
 
-        private DelegateCommand _seletFolderCommand;
+        private DelegateCommand _selectFolderCommand;
         /// <summary>
         ///     Command which sets DupFileVM.Selected for all files in the current folder
         /// </summary>
-        public ICommand SeletFolderCommand { get { return _seletFolderCommand ?? (_seletFolderCommand = new DelegateCommand(SelectFolder, IsFileSelected)); } }
+        public ICommand SelectFolderCommand { get { return _selectFolderCommand ?? (_selectFolderCommand = new DelegateCommand(SelectFolder, IsFileSelected)); } }
 
-        private DelegateCommand _seletFolderWithSubfoldersCommand;
+        private DelegateCommand _selectFolderWithSubfoldersCommand;
         /// <summary>
         ///     Command which sets DupFileVM.Selected for all files in the current folder and all subfolders recoursively
         /// </summary>
-        public ICommand SeletFolderWithSubfoldersCommand { get { return _seletFolderWithSubfoldersCommand ?? (_seletFolderWithSubfoldersCommand = new DelegateCommand(SelectFolderWithSubfolders, IsFileSelected)); } }
+        public ICommand SelectFolderWithSubfoldersCommand { get { return _selectFolderWithSubfoldersCommand ?? (_selectFolderWithSubfoldersCommand = new DelegateCommand(SelectFolderWithSubfolders, IsFileSelected)); } }
 
         private DelegateCommand _selectOtherFoldersCommand;
         /// <summary>
@@ -182,12 +182,12 @@ namespace WELTERIX.FastDup.VM {
         /// </summary>
         public ICommand DeleteFilesCommand { get { return _deleteFilesCommand ?? (_deleteFilesCommand = new DelegateCommand(DeleteFiles, CanEditFiles)); } }
 
-        private DelegateCommand _openFileComman;
+        private DelegateCommand _openFileCommand;
 
         /// <summary>
         ///     Open selected file
         /// </summary>
-        public ICommand OpenFileCommand { get { return _openFileComman ?? (_openFileComman = new DelegateCommand(OpenFile, IsFileSelected)); } }
+        public ICommand OpenFileCommand { get { return _openFileCommand ?? (_openFileCommand = new DelegateCommand(OpenFile, IsFileSelected)); } }
 
         private DelegateCommand _openContainingFolderCommand;
 
@@ -630,10 +630,9 @@ namespace WELTERIX.FastDup.VM {
             // of its 320 bytes are reclaimable.
             var leaveSmallerFiles = FindByDelegate((vm1, vm2) => vm1.FileInfo.Size < vm2.FileInfo.Size, false);
             var leaveSmallerFilesSize = leaveSmallerFiles.Sum(x => x.FileInfo.Size);
-            var selectedFilesSize = DupFiles.Sum(x => x.FileInfo.Size);
-            // Total of all listed files minus the kept ones; the local name says selected but it
-            // sums every file regardless of selection.
-            var reclaimableSpace = selectedFilesSize - leaveSmallerFilesSize;
+            var allFilesSize = DupFiles.Sum(x => x.FileInfo.Size);
+            // Total of all listed files, selected or not, minus the kept ones.
+            var reclaimableSpace = allFilesSize - leaveSmallerFilesSize;
             StatsReclaimableSpace = reclaimableSpace.FormatFileSize();
         }
 
@@ -664,8 +663,8 @@ namespace WELTERIX.FastDup.VM {
         {
             // Copied to a list first because DupFiles cannot be modified while it is being
             // enumerated.
-            var fVMs = DupFiles.Where(x => x.Selected).ToList();
-            fVMs.ForEach(x =>
+            var selectedFiles = DupFiles.Where(x => x.Selected).ToList();
+            selectedFiles.ForEach(x =>
             {
                 DupFiles.Remove(x);
             });
@@ -696,8 +695,8 @@ namespace WELTERIX.FastDup.VM {
 
         private void UpdateSelectedFileCommands()
         {
-            ((DelegateCommand)SeletFolderCommand).RaiseCanExecuteChanged();
-            ((DelegateCommand)SeletFolderWithSubfoldersCommand).RaiseCanExecuteChanged();
+            ((DelegateCommand)SelectFolderCommand).RaiseCanExecuteChanged();
+            ((DelegateCommand)SelectFolderWithSubfoldersCommand).RaiseCanExecuteChanged();
             ((DelegateCommand)SelectOtherFoldersCommand).RaiseCanExecuteChanged();
             ((DelegateCommand)UnselectFolderCommand).RaiseCanExecuteChanged();
             ((DelegateCommand)UnselectFolderWithSubfoldersCommand).RaiseCanExecuteChanged();

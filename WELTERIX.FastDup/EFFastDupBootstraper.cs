@@ -73,8 +73,8 @@ namespace WELTERIX.FastDup
 
         private void InitDupFinder()
         {
-            var facroty = Container.Resolve<IEFDupFinderConstructor>();
-            var dupFinder = facroty.CreateFinder();
+            var factory = Container.Resolve<IEFDupFinderConstructor>();
+            var dupFinder = factory.CreateFinder();
             // The finder is registered before Initialize and LoadDefaultConfiguration run on it.
             Container.RegisterInstance(dupFinder);
             dupFinder.Initialize();

@@ -49,20 +49,20 @@ public class ResultTests : IDisposable
         _result.SetResult(_ws.Search());
         var notices = new List<string>();
         _result.PropertyChanged += (sender, args) => notices.Add(args.PropertyName);
-        Assert.False(_result.SeletFolderCommand.CanExecute(null));
+        Assert.False(_result.SelectFolderCommand.CanExecute(null));
 
-        Run(_result.SeletFolderCommand, "a/one.txt");
+        Run(_result.SelectFolderCommand, "a/one.txt");
         Assert.Equal("a/one.txt|a/two.txt", Selected());
         Assert.Contains("OnSelectedFilesChanged", notices);
         Assert.Equal("2 / 7 B", _result.StatsSelectedFiles);
 
-        Run(_result.SeletFolderWithSubfoldersCommand, "a/one.txt");
+        Run(_result.SelectFolderWithSubfoldersCommand, "a/one.txt");
         Assert.Equal("a/one.txt|a/sub/two.txt|a/two.txt", Selected());
 
         Run(_result.UnselectFolderCommand, "a/sub/two.txt");
         Assert.Equal("a/one.txt|a/two.txt", Selected());
 
-        Run(_result.SeletFolderWithSubfoldersCommand, "a/one.txt");
+        Run(_result.SelectFolderWithSubfoldersCommand, "a/one.txt");
         Run(_result.UnselectFolderWithSubfoldersCommand, "a/two.txt");
         Assert.Equal("", Selected());
         Assert.False(_result.UnselectAllCommand.CanExecute(null));

@@ -75,16 +75,16 @@ namespace WELTERIX.Common.Win32.FileSystem {
                 if (bAssociate) {
                     RegistryKey regKeyClasses = Registry.ClassesRoot;
                     RegistryKey regKeyProgRef = regKeyClasses.CreateSubKey(progID);
-                    RegistryKey regKeyShell = regKeyProgRef.CreateSubKey(@"shell\open\command");
+                    RegistryKey regKeyCommand = regKeyProgRef.CreateSubKey(@"shell\open\command");
                     // Quoting the path keeps paths with spaces intact; "%1" receives the opened
                     // file's name.
-                    regKeyShell.SetValue(null, "\"" + path + "\" \"%1\"");
-                    regKeyShell.Close();
-                    RegistryKey regKeyOpen = regKeyProgRef.CreateSubKey("DefaultIcon");
+                    regKeyCommand.SetValue(null, "\"" + path + "\" \"%1\"");
+                    regKeyCommand.Close();
+                    RegistryKey regKeyIcon = regKeyProgRef.CreateSubKey("DefaultIcon");
                     // "path,0" selects the first icon in the file; ExpandString lets environment
                     // variables in path expand.
-                    regKeyOpen.SetValue(null, path + ",0", RegistryValueKind.ExpandString);
-                    regKeyOpen.Close();
+                    regKeyIcon.SetValue(null, path + ",0", RegistryValueKind.ExpandString);
+                    regKeyIcon.Close();
                     regKeyProgRef.Close();
                 }
                 FileAssociation fa = new FileAssociation(fileType);

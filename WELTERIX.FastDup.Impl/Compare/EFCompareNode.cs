@@ -133,10 +133,10 @@ namespace WELTERIX.FastDup.Impl.Compare
             }
             if (_skippedFileInfo != null)
             {
-                InsertFileinternal(_skippedFileInfo);
+                InsertFileInternal(_skippedFileInfo);
                 _skippedFileInfo = null;
             }
-            InsertFileinternal(fileInfo);
+            InsertFileInternal(fileInfo);
 
         }
 
@@ -145,24 +145,24 @@ namespace WELTERIX.FastDup.Impl.Compare
             _dict.Values.ForEach(list => list.ForEach(value => value.GetDupGroups(dupGroups)));
         }
 
-        private void InsertFileinternal(EFFileInfo fileInfo)
+        private void InsertFileInternal(EFFileInfo fileInfo)
         {
-            int token = _parentRule.CalculateHash(fileInfo);
+            int hash = _parentRule.CalculateHash(fileInfo);
 
-            List<EFCompareNode> List;
-            if (!_dict.TryGetValue(token, out List))
+            List<EFCompareNode> nodes;
+            if (!_dict.TryGetValue(hash, out nodes))
             {
-                List = new List<EFCompareNode>();
-                _dict.Add(token, List);
+                nodes = new List<EFCompareNode>();
+                _dict.Add(hash, nodes);
             }
 
             // Files with equal hashes are split again by Compare, so a hash collision does not
             // merge files that differ.
-            EFCompareNode node = List.FirstOrDefault(n => n.HasSameFiles(fileInfo, _parentRule));
+            EFCompareNode node = nodes.FirstOrDefault(n => n.HasSameFiles(fileInfo, _parentRule));
             if (node == null)
             {
                 node = CreateChildNode(_parentRule.NextRule);
-                List.Add(node);
+                nodes.Add(node);
             }
             node.InsertFile(fileInfo);
         }
@@ -175,11 +175,11 @@ namespace WELTERIX.FastDup.Impl.Compare
     public class EFCompareNodeNull : EFCompareNode
     {
         /// <summary>
-        /// TotalSize holds the smallest file size seen, which is the copy kept. DupSize is the sum
-        /// of all sizes, so DupSize - TotalSize is the space that could be freed.
+        /// KeptSize holds the smallest file size seen, which is the copy kept. TotalSize is the sum
+        /// of all sizes, so TotalSize - KeptSize is the space that could be freed.
         /// </summary>
+        private long KeptSize;
         private long TotalSize;
-        private long DupSize;
 
         private readonly List<EFFileInfo> Files;
 
@@ -199,13 +199,13 @@ namespace WELTERIX.FastDup.Impl.Compare
             Files.Add(fileInfo);
             // The reclaimable amount before this file. Only the change is reported, so the
             // listener can add it to a running total.
-            long lastDupSize = DupSize - TotalSize;
-            DupSize += fileInfo.Size;
+            long lastDupSize = TotalSize - KeptSize;
+            TotalSize += fileInfo.Size;
             if (Files.Count == 1)
-                TotalSize = DupSize;
-            else if (TotalSize > fileInfo.Size)
-                TotalSize = fileInfo.Size;
-            long actualDupSize = DupSize - TotalSize;
+                KeptSize = TotalSize;
+            else if (KeptSize > fileInfo.Size)
+                KeptSize = fileInfo.Size;
+            long actualDupSize = TotalSize - KeptSize;
 
             // A lone file is not a duplicate, so nothing is reported for it.
             if (Files.Count > 1)

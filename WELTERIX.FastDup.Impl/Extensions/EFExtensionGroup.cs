@@ -110,11 +110,11 @@ namespace WELTERIX.FastDup.Impl.Extensions
 		public void CopyTo( IEFExtensionGroup group )
 		{
 			// The cast throws if the target is not an EFExtensionGroup.
-			var thisGroup = (EFExtensionGroup)group;
-			thisGroup.Type = Type;
-			thisGroup.Name = Name;
+			var target = (EFExtensionGroup)group;
+			target.Type = Type;
+			target.Name = Name;
 			// Copies the list so the two groups can be edited independently afterwards.
-			thisGroup.ExtensionList = new List<string>( ExtensionList );
+			target.ExtensionList = new List<string>( ExtensionList );
 		}
 
 		public IEFExtensionGroup Clone()

@@ -222,11 +222,11 @@ namespace WELTERIX.FastDup.Impl.FileSystem
 			}
 		}
 
-		public int BithDepth
+		public int BitDepth
 		{
 			get
 			{
-				return FileInfo().BithDepth;
+				return FileInfo().BitDepth;
 			}
 		}
 

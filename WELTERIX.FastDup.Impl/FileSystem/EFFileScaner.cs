@@ -19,7 +19,7 @@ namespace WELTERIX.FastDup.Impl.FileSystem
 		private readonly EFFolderFilterGroup _filterGroup;
 		private readonly List<EFFileFilter> _fileFilters;
 		private readonly Stack<ScanFrame> _stack;
-		private IEFDupProgressListener _listenter;
+		private IEFDupProgressListener _listener;
 
 		public EFFileScaner( EFFolderFilterGroup filterGroup )
 		{
@@ -31,7 +31,7 @@ namespace WELTERIX.FastDup.Impl.FileSystem
 
 		public void SetListener( IEFDupProgressListener listener )
 		{
-			_listenter = listener;
+			_listener = listener;
 		}
 
 		public void SetFolderFilters( IEnumerable<EFFolderFilter> filters )
@@ -166,9 +166,9 @@ namespace WELTERIX.FastDup.Impl.FileSystem
 			if( !apply )
 			{
 				// Rejected files are still reported to the listener as processed and filtered.
-				_listenter.StartProcessingFile( fileInfo.Path );
-				_listenter.FilteredFileFound();
-				_listenter.CompleteProcessingFile( fileInfo );
+				_listener.StartProcessingFile( fileInfo.Path );
+				_listener.FilteredFileFound();
+				_listener.CompleteProcessingFile( fileInfo );
 			}
 			return apply;
 		}

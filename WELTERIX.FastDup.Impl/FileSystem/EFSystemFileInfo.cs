@@ -62,7 +62,7 @@ namespace WELTERIX.FastDup.Impl.FileSystem
         public string Album => mFileInfoEx.GetAttribute(EFFileAttributeType.Album);
         public string Title => mFileInfoEx.GetAttribute(EFFileAttributeType.Title);
         public DateTime DateTaken => mFileInfoEx.GetDateTaken();
-        public int BithDepth => mFileInfoEx.BithDepth();
+        public int BitDepth => mFileInfoEx.BitDepth();
         public int Width => mFileInfoEx.GetWidth();
         public int Height => mFileInfoEx.GetHeight();
 

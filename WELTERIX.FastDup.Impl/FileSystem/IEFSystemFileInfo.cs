@@ -22,7 +22,7 @@ namespace WELTERIX.FastDup.Impl.FileSystem
         string Album { get; }
         string Title { get; }
         DateTime DateTaken { get; }
-        int BithDepth { get; }
+        int BitDepth { get; }
         int Width { get; }
         int Height { get; }
     }

@@ -43,16 +43,16 @@ namespace WELTERIX.FastDup.VM.FileFolderFilters
 		private bool _temporary;
 		private bool _compressed;
 
-		private DelegateCommand _addInludeFolderCommand;
+		private DelegateCommand _addIncludeFolderCommand;
 		private DelegateCommand _addExcludeFolderCommand;
-		private DelegateCommand _deleteInluceFolderCommand;
+		private DelegateCommand _deleteIncludeFolderCommand;
 		private DelegateCommand _deleteExcludeFolderCommand;
-		private DelegateCommand _deleteAllInludeFoldersCommand;
-		private DelegateCommand _deleteAllExludeFoldersCommand;
-		private DelegateCommand _pasteInluceFolderCommand;
-		private DelegateCommand _pasteExluceFolderCommand;
-		private DelegateCommand _editIncludeExtnsionsCommand;
-		private DelegateCommand _editExcludeExtnsionsCommand;
+		private DelegateCommand _deleteAllIncludeFoldersCommand;
+		private DelegateCommand _deleteAllExcludeFoldersCommand;
+		private DelegateCommand _pasteIncludeFolderCommand;
+		private DelegateCommand _pasteExcludeFolderCommand;
+		private DelegateCommand _editIncludeExtensionsCommand;
+		private DelegateCommand _editExcludeExtensionsCommand;
 
 		[PropertySetting(SerializeAs = "Xml", Nullable = true, DefaultValue = null)]
 		public ObservableCollectionEx<ObservableString> IncludeFolders
@@ -263,7 +263,7 @@ namespace WELTERIX.FastDup.VM.FileFolderFilters
 
 		public ICommand AddIncludeFolderCommand
 		{
-			get { return _addInludeFolderCommand ?? (_addInludeFolderCommand = new DelegateCommand(AddIncludeFolders)); }
+			get { return _addIncludeFolderCommand ?? (_addIncludeFolderCommand = new DelegateCommand(AddIncludeFolders)); }
 		}
 
 		public ICommand AddExcludeFolderCommand
@@ -273,7 +273,7 @@ namespace WELTERIX.FastDup.VM.FileFolderFilters
 
 		public ICommand DeleteIncludeFolderCommand
 		{
-			get { return _deleteInluceFolderCommand ?? (_deleteInluceFolderCommand = new DelegateCommand(DeleteIncludeFolder, CanEditIncludeFolder)); }
+			get { return _deleteIncludeFolderCommand ?? (_deleteIncludeFolderCommand = new DelegateCommand(DeleteIncludeFolder, CanEditIncludeFolder)); }
 		}
 
 		public ICommand DeleteExcludeFolderCommand
@@ -283,27 +283,27 @@ namespace WELTERIX.FastDup.VM.FileFolderFilters
 
 		public ICommand DeleteIncludeAllFoldersCommand
 		{
-			get { return _deleteAllInludeFoldersCommand ?? (_deleteAllInludeFoldersCommand = new DelegateCommand(DeleteAllIncludeFolders, () => IncludeFolders.Any())); }
+			get { return _deleteAllIncludeFoldersCommand ?? (_deleteAllIncludeFoldersCommand = new DelegateCommand(DeleteAllIncludeFolders, () => IncludeFolders.Any())); }
 		}
 
 		public ICommand DeleteExcludeAllFoldersCommand
 		{
-			get { return _deleteAllExludeFoldersCommand ?? (_deleteAllExludeFoldersCommand = new DelegateCommand(DeleteAllExcludeFolders, () => ExcludeFolders.Any())); }
+			get { return _deleteAllExcludeFoldersCommand ?? (_deleteAllExcludeFoldersCommand = new DelegateCommand(DeleteAllExcludeFolders, () => ExcludeFolders.Any())); }
 		}
 
 		public ICommand PasteIncludeFolderCommand
 		{
-			get { return _pasteInluceFolderCommand ?? (_pasteInluceFolderCommand = new DelegateCommand(PasteIncludeFolder)); }
+			get { return _pasteIncludeFolderCommand ?? (_pasteIncludeFolderCommand = new DelegateCommand(PasteIncludeFolder)); }
 		}
 
 		public ICommand PasteExcludeFolderCommand
 		{
-			get { return _pasteExluceFolderCommand ?? (_pasteExluceFolderCommand = new DelegateCommand(PasteExcludeFolder)); }
+			get { return _pasteExcludeFolderCommand ?? (_pasteExcludeFolderCommand = new DelegateCommand(PasteExcludeFolder)); }
 		}
 
-		public ICommand EditIncludeExtensionsCommand { get { return _editIncludeExtnsionsCommand ?? (_editIncludeExtnsionsCommand = new DelegateCommand(EditIncludeExtensions));} }
+		public ICommand EditIncludeExtensionsCommand { get { return _editIncludeExtensionsCommand ?? (_editIncludeExtensionsCommand = new DelegateCommand(EditIncludeExtensions));} }
 
-		public ICommand EditExcludeExtensionsCommand { get { return _editExcludeExtnsionsCommand ?? (_editExcludeExtnsionsCommand = new DelegateCommand(EditExcludeExtensions)); } }
+		public ICommand EditExcludeExtensionsCommand { get { return _editExcludeExtensionsCommand ?? (_editExcludeExtensionsCommand = new DelegateCommand(EditExcludeExtensions)); } }
 
 		public FolderFilterVM()
 		{
@@ -437,7 +437,7 @@ namespace WELTERIX.FastDup.VM.FileFolderFilters
 		public void SelectIncludeFolder(List<string> folders)
 		{
 			IncludeFolders.ForEach(x => x.IsSelected = folders.Contains(x.Value));
-			UpdateInlcludeFolderCommads();
+			UpdateIncludeFolderCommands();
 		}
 
 		public void SelectExcludeFolder(List<string> folders)
@@ -460,7 +460,7 @@ namespace WELTERIX.FastDup.VM.FileFolderFilters
 		private void AddIncludeFolders()
 		{
 			AddFolders(IncludeFolders); 
-			UpdateInlcludeFolderCommads();
+			UpdateIncludeFolderCommands();
 		}
 
 		private void AddExcludeFolders()
@@ -504,7 +504,7 @@ namespace WELTERIX.FastDup.VM.FileFolderFilters
 			// the live collection would throw.
 			var selected = IncludeFolders.Where(x => x.IsSelected).ToList();
 			selected.ForEach(x => IncludeFolders.Remove(x));
-			UpdateInlcludeFolderCommads();
+			UpdateIncludeFolderCommands();
 		}
 
 		private void DeleteExcludeFolder()
@@ -517,7 +517,7 @@ namespace WELTERIX.FastDup.VM.FileFolderFilters
 		private void DeleteAllIncludeFolders()
 		{
 			IncludeFolders.Clear();
-			UpdateInlcludeFolderCommads();
+			UpdateIncludeFolderCommands();
 		}
 
 		private void DeleteAllExcludeFolders()
@@ -535,7 +535,7 @@ namespace WELTERIX.FastDup.VM.FileFolderFilters
 				var path = GetDirectoryName(Clipboard.GetText());
 				if (Directory.Exists(path) && IncludeFolders.All(x => string.Compare(x.Value, path, StringComparison.OrdinalIgnoreCase) != 0))
 					IncludeFolders.Add(new ObservableString{ Value = path });
-				UpdateInlcludeFolderCommads();
+				UpdateIncludeFolderCommands();
 			}
 			catch { }
 		}
@@ -595,12 +595,12 @@ namespace WELTERIX.FastDup.VM.FileFolderFilters
 		/// <summary>
 		/// Index 0 is KB, 1 is MB and 2 is GB, with 1024 as the multiplier; any other index throws.
 		/// </summary>
-		private long? CalculateByteSize(long? size, int unitIdex)
+		private long? CalculateByteSize(long? size, int unitIndex)
 		{
 			if (!size.HasValue)
 				return null;
 
-			switch (unitIdex)
+			switch (unitIndex)
 			{
 				case 0:
 					return size * 1024;
@@ -613,7 +613,7 @@ namespace WELTERIX.FastDup.VM.FileFolderFilters
 		}
 		#endregion
 
-		private void UpdateInlcludeFolderCommads()
+		private void UpdateIncludeFolderCommands()
 		{
 			((DelegateCommand) DeleteIncludeFolderCommand).RaiseCanExecuteChanged();
 			((DelegateCommand) DeleteIncludeAllFoldersCommand).RaiseCanExecuteChanged();

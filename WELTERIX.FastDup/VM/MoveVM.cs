@@ -57,7 +57,7 @@ namespace WELTERIX.FastDup.VM
         #endregion
         #region public Command
 
-       public ICommand SeletFolderCommand
+       public ICommand SelectFolderCommand
        {
            get { return _browseFolderCommand ?? (_browseFolderCommand = new DelegateCommand(BrowseFolder)); }
        }

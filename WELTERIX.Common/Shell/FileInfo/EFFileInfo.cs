@@ -83,7 +83,7 @@ namespace WELTERIX.Common.Shell.FileInfo
             return _dateTaken;
         }
 
-        public int BithDepth()
+        public int BitDepth()
         {
             Load();
             return _bitDepth;
