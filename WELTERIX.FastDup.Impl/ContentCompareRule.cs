@@ -21,7 +21,7 @@ sealed partial class ContentCompareRule : EFCompareRule, IEFCompareRuleContent
     /////////////////////////////////////////////////////////////////////////
 
     public ContentCompareRule()
-        : base(EFCompareRuleType.FileBytes, 0)
+        : base(EFCompareRuleType.FileBytes, (int)EFCompareRulesPriority.Content)
     {
     }
 

@@ -1,3 +1,4 @@
+using System;
 using WELTERIX.FastDup.Impl.Compare;
 using WELTERIX.FastDup.Impl.CompareRules;
 using WELTERIX.FastDup.Impl.FileSystem;
@@ -12,7 +13,7 @@ sealed class DateCompareRule : EFCompareRule, IEFCompareRuleDates
 
     /////////////////////////////////////////////////////////////////////////
 
-    public DateCompareRule() : base(EFCompareRuleType.Date, 5)
+    public DateCompareRule() : base(EFCompareRuleType.Date, (int)EFCompareRulesPriority.Dates)
     {
         // Only the modification date is matched by default.
         ModDate = true;
@@ -42,17 +43,17 @@ sealed class DateCompareRule : EFCompareRule, IEFCompareRuleDates
         if (this.ModDate && this.CreateDate)
         {
             // both 2 dates
-            return ((obj.ModDate.Ticks / 10000000L) ^ (obj.CreateDate.Ticks / 10000000L)).GetHashCode();
+            return ((obj.ModDate.Ticks / TimeSpan.TicksPerSecond) ^ (obj.CreateDate.Ticks / TimeSpan.TicksPerSecond)).GetHashCode();
         }
         if (this.CreateDate)
         {
             // only create
-            return (obj.CreateDate.Ticks / 10000000L).GetHashCode();
+            return (obj.CreateDate.Ticks / TimeSpan.TicksPerSecond).GetHashCode();
         }
         if (this.ModDate)
         {
             // only mod
-            return (obj.ModDate.Ticks / 10000000L).GetHashCode();
+            return (obj.ModDate.Ticks / TimeSpan.TicksPerSecond).GetHashCode();
         }
         return 0;
     }
@@ -63,7 +64,7 @@ sealed class DateCompareRule : EFCompareRule, IEFCompareRuleDates
         // sets the sort order and does not change which files compare equal.
         if (this.CreateDate)
         {
-            long tmp = obj1.CreateDate.Ticks / 10000000L - obj2.CreateDate.Ticks / 10000000L;
+            long tmp = obj1.CreateDate.Ticks / TimeSpan.TicksPerSecond - obj2.CreateDate.Ticks / TimeSpan.TicksPerSecond;
             if (tmp < 0)
             {
                 return -1;
@@ -75,7 +76,7 @@ sealed class DateCompareRule : EFCompareRule, IEFCompareRuleDates
         }
         if (this.ModDate)
         {
-            long tmp = obj1.ModDate.Ticks / 10000000L - obj2.ModDate.Ticks / 10000000L;
+            long tmp = obj1.ModDate.Ticks / TimeSpan.TicksPerSecond - obj2.ModDate.Ticks / TimeSpan.TicksPerSecond;
             if (tmp < 0)
             {
                 return -1;

@@ -12,7 +12,7 @@ sealed partial class HashCompareRule : EFCompareRule, IEFCompareRuleHash
     /////////////////////////////////////////////////////////////////////////
 
     public HashCompareRule()
-        : base(EFCompareRuleType.FileCRC, 1)
+        : base(EFCompareRuleType.FileCRC, (int)EFCompareRulesPriority.Hash)
     {
     }
 

@@ -1,3 +1,4 @@
+using System;
 using WELTERIX.FastDup.Impl.Compare;
 using WELTERIX.FastDup.Impl.CompareRules;
 using WELTERIX.FastDup.Impl.FileSystem;
@@ -13,7 +14,7 @@ sealed class ImageCompareRule : EFCompareRule, IEFCompareRuleImage
 
     /////////////////////////////////////////////////////////////////////////
 
-    public ImageCompareRule() : base(EFCompareRuleType.Image, 4)
+    public ImageCompareRule() : base(EFCompareRuleType.Image, (int)EFCompareRulesPriority.Image)
     {
     }
 
@@ -59,7 +60,7 @@ sealed class ImageCompareRule : EFCompareRule, IEFCompareRuleImage
         
         if (SameDateTaken)
         {
-            hash ^= (obj.DateTaken.Ticks / 10000000L).GetHashCode();
+            hash ^= (obj.DateTaken.Ticks / TimeSpan.TicksPerSecond).GetHashCode();
         }
 
         return hash;
@@ -91,7 +92,7 @@ sealed class ImageCompareRule : EFCompareRule, IEFCompareRuleImage
         {
             // Dates are compared in whole seconds, as the hash takes them, so shots taken in the
             // same second compare equal.
-            long tmp = obj1.DateTaken.Ticks / 10000000L - obj2.DateTaken.Ticks / 10000000L; // seconds
+            long tmp = obj1.DateTaken.Ticks / TimeSpan.TicksPerSecond - obj2.DateTaken.Ticks / TimeSpan.TicksPerSecond; // seconds
 
             if (tmp < 0)
                 return -1;

@@ -14,7 +14,7 @@ sealed class MusicCompareRule : EFCompareRule, IEFCompareRuleMusic
 
     /////////////////////////////////////////////////////////////////////////
 
-    public MusicCompareRule() : base(EFCompareRuleType.Music, 3)
+    public MusicCompareRule() : base(EFCompareRuleType.Music, (int)EFCompareRulesPriority.Music)
     {
     }
 

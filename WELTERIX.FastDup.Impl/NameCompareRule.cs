@@ -16,7 +16,7 @@ sealed class NameCompareRule : EFCompareRule, IEFCompareRuleName
 
     /////////////////////////////////////////////////////////////////////////
 
-    public NameCompareRule() : base(EFCompareRuleType.Name, 7)
+    public NameCompareRule() : base(EFCompareRuleType.Name, (int)EFCompareRulesPriority.Name)
     {
         // The default matches the full name and extension, ignoring case. NameSimilarity is stored
         // but not read by Hash or Compare.

@@ -10,7 +10,7 @@ sealed partial class PartialHashCompareRule : EFCompareRule
     /////////////////////////////////////////////////////////////////////////
 
     public PartialHashCompareRule()
-        : base(EFCompareRuleType.RegEx, 2)
+        : base(EFCompareRuleType.RegEx, (int)EFCompareRulesPriority.QuickHash)
     {
     }
 

@@ -10,7 +10,7 @@ sealed class SizeCompareRule : EFCompareRule, IEFCompareRuleSize
     /////////////////////////////////////////////////////////////////////////
 
     public SizeCompareRule()
-        : base(EFCompareRuleType.Size, 6)
+        : base(EFCompareRuleType.Size, (int)EFCompareRulesPriority.Size)
     {
     }
 
