@@ -23,9 +23,7 @@ sealed class DuplicateFinderFactory : IEFDupFinderConstructor
     {
         // Each call resolves a finder from the container, whose registration decides whether it is
         // new or shared.
-        EFDupFinder finder = _container.Resolve<EFDupFinder>();
-
-        return finder;
+        return _container.Resolve<EFDupFinder>();
     }
     
     /////////////////////////////////////////////////////////////////////////

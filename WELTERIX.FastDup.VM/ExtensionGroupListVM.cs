@@ -87,12 +87,10 @@ namespace WELTERIX.FastDup.VM
 		public List<string> GetExtensions()
 		{
 			// Duplicates are kept when the same extension appears in several selected groups.
-			var extensions = ExtensionGroups
+			return ExtensionGroups
 				.Where(x => x.IsSelected)
 				.SelectMany(x => x.GetGroup().Extensions)
 				.ToList();
-
-			return extensions;
 		}
 
 		public void SaveModifications()
@@ -147,7 +145,7 @@ namespace WELTERIX.FastDup.VM
 			{
 				// The dialog result is copied into the existing entry, so the list keeps the same
 				// object.
-				ExtensionGroupVM group = (ExtensionGroupVM)((IWindow)window).Result;
+				ExtensionGroupVM group = (ExtensionGroupVM)window.Result;
 
 				group.CopyTo(ExtensionGroups[SelectedItemIndex]);
 			}
@@ -169,11 +167,10 @@ namespace WELTERIX.FastDup.VM
 		private void LoadGroups()
 		{
 			ExtensionGroups.Clear();
-			var rt = _extensionRepository.GetExtensionGroups();
 
 			// Each group is cloned, so edits in the list do not touch the repository's objects
 			// until SaveModifications.
-			rt.ForEach(x => ExtensionGroups.Add(new ExtensionGroupVM(x.Clone())));
+			_extensionRepository.GetExtensionGroups().ForEach(x => ExtensionGroups.Add(new ExtensionGroupVM(x.Clone())));
 		}
 
 		private void ResetGroups()

@@ -212,8 +212,7 @@ namespace WELTERIX.FastDup.VM {
 
             // Properties marked PropertySetting are registered and loaded after the defaults are
             // set, so stored values override them.
-            var settings = _unity.Resolve<ApplicationSettingsCollection>();
-            _appSettings = settings.Create(this);
+            _appSettings = _unity.Resolve<ApplicationSettingsCollection>().Create(this);
             _appSettings.Settings.AddAll(this);
             _appSettings.Load();
         }

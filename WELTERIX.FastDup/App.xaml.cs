@@ -9,9 +9,8 @@ namespace WELTERIX.FastDup
 	{
         public void App_Startup(object sender, StartupEventArgs e)
         {
-            EFFastDupBootstraper bootstraper = new EFFastDupBootstraper();
             // App.xaml sets no StartupUri, so Run must create the main window.
-            bootstraper.Run();
+            new EFFastDupBootstraper().Run();
         }
 	}
 }

@@ -73,8 +73,7 @@ namespace WELTERIX.FastDup
 
         private void InitDupFinder()
         {
-            var factory = Container.Resolve<IEFDupFinderConstructor>();
-            var dupFinder = factory.CreateFinder();
+            var dupFinder = Container.Resolve<IEFDupFinderConstructor>().CreateFinder();
             // The finder is registered before Initialize and LoadDefaultConfiguration run on it.
             Container.RegisterInstance(dupFinder);
             dupFinder.Initialize();

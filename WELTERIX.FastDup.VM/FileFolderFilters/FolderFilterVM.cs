@@ -320,8 +320,7 @@ namespace WELTERIX.FastDup.VM.FileFolderFilters
 			_includeExtensionGroup = _unity.Resolve<IEFExtensionGroup>();
 			_excludeExtensionGroup = _unity.Resolve<IEFExtensionGroup>();
 
-			var collection = _unity.Resolve<ApplicationSettingsCollection>();
-			var profile = collection.Create(this);
+			var profile = _unity.Resolve<ApplicationSettingsCollection>().Create(this);
 
 			profile.Settings.AddAll(this);
 			// Loading runs the property setters, so the folder lists become empty collections

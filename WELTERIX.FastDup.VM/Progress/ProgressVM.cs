@@ -108,11 +108,7 @@ namespace WELTERIX.FastDup.VM.Progress
         {
             // Captures the dispatcher of the calling thread, so this must be called on the UI
             // thread for the listener's Invoke calls to reach the thread that owns the bindings.
-            var dispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
-
-            var listener = new EFDupProgressListenerDisp(dispatcher, this);
-
-            return listener;
+            return new EFDupProgressListenerDisp(System.Windows.Threading.Dispatcher.CurrentDispatcher, this);
         }
 
         public int FileCount

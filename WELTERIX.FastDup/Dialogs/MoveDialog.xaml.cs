@@ -50,8 +50,7 @@ namespace WELTERIX.FastDup.Dialogs
         {
             // An owner that is not a Window sets Owner to null, so CenterOwner has nothing to
             // centre on.
-            Window wnd = owner as Window;
-            Owner = wnd;
+            Owner = owner as Window;
         }
 
         public void ForceClose()

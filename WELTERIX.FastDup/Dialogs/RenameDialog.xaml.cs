@@ -28,8 +28,7 @@ namespace WELTERIX.FastDup.Dialogs
 		}
 		public void SetOwner(IWindow owner)
 		{
-			var window = owner as Window;
-			Owner = window;
+			Owner = owner as Window;
 		}
 		public void ForceClose()
 		{

@@ -42,8 +42,7 @@ namespace WELTERIX.FastDup.Dialogs
         public void SetOwner(WELTERIX.Common.Servicies.Interface.WindowService.IWindow owner)
         {
             // A non-Window owner leaves Owner null, so CenterOwner has nothing to centre on.
-            Window wnd = owner as Window;
-            Owner = wnd;
+            Owner = owner as Window;
         }
 
         public void ForceClose()

@@ -213,8 +213,7 @@ namespace WELTERIX.FastDup.VM
 			// App settings are always saved. Profiles are saved only when this option is on.
 			if (SaveProfileOnExit)
 			{
-				var pc = _unity.Resolve<ApplicationSettingsCollection>();
-				pc.Save();
+				_unity.Resolve<ApplicationSettingsCollection>().Save();
 			}
 		}
 		#region Search
