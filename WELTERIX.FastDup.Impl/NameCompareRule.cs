@@ -75,6 +75,7 @@ sealed class NameCompareRule : EFCompareRule, IEFCompareRuleName
             {
                 return obj.NameOnly.GetHashCode();
             }
+            else
             {
                 return obj.NameOnlyUpper.GetHashCode();
             }

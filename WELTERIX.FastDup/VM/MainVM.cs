@@ -114,7 +114,7 @@ namespace WELTERIX.FastDup.VM
 		}
 		#endregion
 
-		#region 
+		#region SaveProfileSettingsCommand
 		private DelegateCommand _saveProfileSettingsCommand;
 		public DelegateCommand SaveProfileSettingsCommand
 		{
@@ -122,7 +122,7 @@ namespace WELTERIX.FastDup.VM
 		}
 		#endregion
 
-		#region 
+		#region ResetProfileSettingsCommand
 
 		private DelegateCommand _resetProfileSettingsCommand;
 		public DelegateCommand ResetProfileSettingsCommand
